@@ -92,7 +92,7 @@ public class ColourManager{
 	public static Colour GetColourRandom(){
 		// The int overload's upper bound is exclusive, so this returns red through black and never
 		// white.
-		return (Colour)Random.Range(0,6);
+		return (Colour)Random.Range(0,7);
 	}
 	
     public static Renderer SetColour(Renderer rend,Colour whichColour){
