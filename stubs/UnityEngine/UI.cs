@@ -16,7 +16,7 @@ namespace UnityEngine.UI {
 		public string text {
 			get { return value; }
 			set {
-				if (value != this.value && gameObject.activeInHierarchy) Console.WriteLine(gameObject.name + ": " + value);
+				if (value != this.value && gameObject.activeInHierarchy) Console.WriteLine(value);
 				this.value = value;
 			}
 		}
