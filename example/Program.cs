@@ -83,12 +83,14 @@ public static class Program {
 		GameObject player = Make("Player", null);
 		player.tag = "Player";
 		player.AddComponent<Player>().particles = particles;
-		player.AddComponent<Rigidbody>();
+		// Heavy enough that a jump clears a step up to the next platform and little more.
+		player.AddComponent<Rigidbody>().mass = 2;
 		player.AddComponent<Collider>();
 		for (int i = 0; i < 4; i++) player.AddComponent<AudioSource>(); // land, jump, explode, bounce
 
 		GameObject pickup = Solid("Pickup", prefabs);
 		pickup.AddComponent<PickUp>().particles = particles;
+		pickup.GetComponent<Collider>().isTrigger = true;
 		pickup.transform.localScale = Vector3.one * 0.5f;
 		GameObject platform = Solid("Platform", prefabs);
 		platform.AddComponent<Platform>().particles = particles;

@@ -33,10 +33,19 @@ static class Play {
 	public static GameStateManager Load() {
 		GameState.Set(GameState.State.Title);
 		GameStateManager.reloadLevel = true;
+		Random.InitState(1);
 		SceneManager.scenes[0] = Program.BuildScene;
 		SceneManager.LoadScene(0);
 		Frames(2);
 		return Find<GameStateManager>();
+	}
+
+	// Starts a game and lets the player fall onto the first platform.
+	public static Player Land() {
+		Load();
+		Frame("Space");
+		Frames(70);
+		return Find<Player>();
 	}
 
 	public static T[] All<T>() {

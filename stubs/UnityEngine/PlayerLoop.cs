@@ -37,6 +37,7 @@ namespace UnityEngine {
 			}
 			foreach (MonoBehaviour script in scripts.Where(s => s.started))
 				if (Live(script)) Send(script, "FixedUpdate");
+			Physics.Step();
 			foreach (MonoBehaviour script in scripts.Where(s => s.started))
 				if (Live(script)) Send(script, "Update");
 			foreach (Routine routine in routines.ToList())
