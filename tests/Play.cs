@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -33,7 +35,8 @@ static class Play {
 	public static GameStateManager Load() {
 		GameState.Set(GameState.State.Title);
 		GameStateManager.reloadLevel = true;
-		Random.InitState(1);
+		HighscoreManager.lastHighScore = -1;
+		UnityEngine.Random.InitState(1);
 		SceneManager.scenes[0] = Program.BuildScene;
 		SceneManager.LoadScene(0);
 		Frames(2);
@@ -46,6 +49,15 @@ static class Play {
 		Frame("Space");
 		Frames(70);
 		return Find<Player>();
+	}
+
+	// Runs frames until the high-score server has answered, five seconds at most.
+	public static void Until(Func<bool> done) {
+		for (int i = 0; i < 500 && !done(); i++) {
+			Frame();
+			Thread.Sleep(10);
+		}
+		Assert.True(done());
 	}
 
 	public static T[] All<T>() {
