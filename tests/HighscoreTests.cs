@@ -42,7 +42,7 @@ public class HighscoreTests : IDisposable {
 	}
 
 	static string[][] Rows() {
-		return Play.Find<HighscoreDisplay>().hsContent.GetComponentsInChildren<Transform>().Skip(1).Where(t => t.parent == Play.Find<HighscoreDisplay>().hsContent.transform)
+		return Play.Find<HighscoreDisplay>().hsContent.transform.Cast<Transform>()
 			.Select(row => row.GetComponentsInChildren<Text>().Select(t => t.text).ToArray()).ToArray();
 	}
 

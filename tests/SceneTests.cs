@@ -6,8 +6,6 @@ using UnityEngine.UI;
 using Xunit;
 
 public class SceneTests {
-	static Color Highlight(ColourManager.Colour colour) { return ColourManager.GetColour(colour); }
-
 	static int Selected(GameStateManager state) {
 		return Array.FindIndex(state.buttons, b => b.image.color != Color.white);
 	}
@@ -27,7 +25,7 @@ public class SceneTests {
 		GameStateManager state = Play.Load();
 		Play.Press("RightArrow");
 		Assert.Equal(2, Selected(state));
-		Assert.Equal(Highlight(ColourManager.Colour.green), state.buttonPlay.image.color);
+		Assert.Equal(ColourManager.GetColour(ColourManager.Colour.green), state.buttonPlay.image.color);
 		Play.Press("LeftArrow");
 		Play.Press("LeftArrow");
 		Play.Press("LeftArrow");

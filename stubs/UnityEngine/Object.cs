@@ -43,7 +43,7 @@ namespace UnityEngine {
 		internal readonly List<Component> components = new List<Component>();
 		bool active = true;
 
-		public GameObject(string name = "GameObject") {
+		public GameObject(string name) {
 			this.name = name;
 			transform = AddComponent<Transform>();
 			PlayerLoop.objects.Add(this);
@@ -130,7 +130,7 @@ namespace UnityEngine {
 			newParent?.children.Add(this);
 		}
 		public void Rotate(Vector3 axis, float angle) { rotation = rotation * Quaternion.AngleAxis(angle, axis); }
-		// Euler angles: z, then x, then y, about the object's own axes.
+		// By Euler angles, in the engine's order: about z, then x, then y.
 		public void Rotate(float x, float y, float z) {
 			Rotate(Vector3.up, y);
 			Rotate(Vector3.right, x);
