@@ -34,14 +34,16 @@ public static class HighscoreServer {
 	static void Answer(HttpListenerContext context, List<(string name, int score)> scores) {
 		var query = context.Request.QueryString;
 		string page = context.Request.Url.AbsolutePath, body = "";
-		if (page.EndsWith("/display.php")) {
+		if (page.EndsWith("/display.php"))
 			body = string.Concat(scores.OrderByDescending(s => s.score).Select(s => s.name + "|" + s.score + "\n"));
-		} else if (page.EndsWith("/addscore.php") && int.TryParse(query["score"], out int score)
-				&& query["hash"] == Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(query["name"] + query["score"] + secretKey)))) {
+		else if (!page.EndsWith("/addscore.php"))
+			context.Response.StatusCode = 404;
+		else if (query["hash"] == Md5(query["name"] + query["score"] + secretKey) && int.TryParse(query["score"], out int score))
 			scores.Add((query["name"], score));
-		} else {
-			context.Response.StatusCode = page.EndsWith("/addscore.php") ? 403 : 404;
-		}
+		else
+			context.Response.StatusCode = 403;
 		context.Response.Close(Encoding.UTF8.GetBytes(body), false);
 	}
+
+	static string Md5(string text) { return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(text))); }
 }
