@@ -58,13 +58,11 @@ namespace UnityEngine {
 					}
 					// Out along the axis of least overlap; the normal points from the other toward the body.
 					int axis = System.Array.IndexOf(overlap, overlap.Min());
-					float[] away = new float[3];
-					away[axis] = Axes(body.transform.position)[axis] >= Axes(other.transform.position)[axis] ? 1 : -1;
-					Vector3 normal = new Vector3(away[0], away[1], away[2]);
+					Vector3 normal = Vector3.zero, velocity = body.velocity;
+					normal[axis] = body.transform.position[axis] >= other.transform.position[axis] ? 1 : -1;
 					body.transform.position += normal * overlap[axis];
-					float[] velocity = Axes(body.velocity);
 					velocity[axis] = 0;
-					body.velocity = new Vector3(velocity[0], velocity[1], velocity[2]);
+					body.velocity = velocity;
 					string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
 					PlayerLoop.SendMessage(body.gameObject, message, new Collision(other.gameObject, normal));
 					PlayerLoop.SendMessage(other.gameObject, message, new Collision(body.gameObject, -normal));
@@ -78,11 +76,9 @@ namespace UnityEngine {
 			contacts = touching;
 		}
 
-		static float[] Axes(Vector3 v) { return new[] { v.x, v.y, v.z }; }
-
 		static float[] Overlap(Transform a, Transform b) {
-			float[] pa = Axes(a.position), sa = Axes(a.localScale), pb = Axes(b.position), sb = Axes(b.localScale);
-			return Enumerable.Range(0, 3).Select(i => System.Math.Min(pa[i] + sa[i] / 2, pb[i] + sb[i] / 2) - System.Math.Max(pa[i] - sa[i] / 2, pb[i] - sb[i] / 2)).ToArray();
+			return Enumerable.Range(0, 3).Select(i => System.Math.Min(a.position[i] + a.localScale[i] / 2, b.position[i] + b.localScale[i] / 2)
+				- System.Math.Max(a.position[i] - a.localScale[i] / 2, b.position[i] - b.localScale[i] / 2)).ToArray();
 		}
 	}
 }

@@ -14,6 +14,11 @@ namespace UnityEngine {
 		public static readonly Vector3 right = new Vector3(1, 0, 0);
 		public static readonly Vector3 forward = new Vector3(0, 0, 1);
 
+		public float this[int axis] {
+			get { return axis == 0 ? x : axis == 1 ? y : z; }
+			set { if (axis == 0) x = value; else if (axis == 1) y = value; else z = value; }
+		}
+
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
