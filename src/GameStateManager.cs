@@ -98,6 +98,7 @@ public class GameStateManager : MonoBehaviour
         }
 
         highscoreManager = highScore.GetComponent<HighscoreManager>();
+        SetSound();
     }
 
     void Update()
@@ -281,8 +282,9 @@ public class GameStateManager : MonoBehaviour
 		}
 		else if(InputManager.Down()){
 			if(!FirstMove()){
-				// Pressing Down while already at slot 5 stores 5, so a later Up stays there.
-				storedIndex = index;
+				// Pressing Down while already at slot 5 keeps the stored slot, so a later Up leaves it.
+				if(index != columnLength-1)
+					storedIndex = index;
 				index = columnLength-1;
 					UpdateButtonIndex();
 			}

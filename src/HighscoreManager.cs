@@ -161,6 +161,8 @@ public class HighscoreManager : MonoBehaviour
 	{
 		bool newHighScore = false;
 		lastHighScore = -1;
+		if (highScoresList == null) // no download has come in: no scores are known yet
+			highScoresList = new HighScoreEntry[0];
 		for (int i = 0; i < highScoresList.Length; i++) 
 		{
 			if(newScore > highScoresList[i].score)

@@ -154,8 +154,8 @@ public class InputManager
 
 	public static bool Buttons()
 	{	
-		if( Input.GetKeyDown(KeyCode.Return) ||
-			Input.GetKeyDown(KeyCode.Space) ||
+		if( Input.GetKey(KeyCode.Return) ||
+			Input.GetKey(KeyCode.Space) ||
 			Input.GetButton("JoystickButton0") ||
 			Input.GetButton("JoystickButton1") ||
 			Input.GetButton("JoystickButton2") ||

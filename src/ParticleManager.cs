@@ -17,6 +17,6 @@ public class ParticleManager : MonoBehaviour {
 		ParticleSystem c_particles = Instantiate(particles, position, Quaternion.identity) as ParticleSystem;
 		c_particles.startColor = colour;
 		c_particles.Play();
-		Destroy( c_particles, particles.duration );
+		Destroy( c_particles.gameObject, particles.duration );
 	}
 }

@@ -109,6 +109,14 @@ public class PickupManager : MonoBehaviour {
 			}
 		}
 	}
+
+	// The pickups are objects of their own, so they go with the platform.
+	void OnDestroy() {
+		if(pickups!=null)
+			foreach(GameObject p in pickups)
+				if(p != null)
+					Destroy(p);
+	}
 			
 	private float Bounce(Vector3 inPosition) {
 		float rate = Time.deltaTime*3f + inPosition.x*-0.75f;

@@ -108,6 +108,7 @@ public class PlatformManager : MonoBehaviour {
 
         // The starting platform never spawns a pickup.
         platforms [platforms.Count - 1].GetComponent<PickupManager> ().pickupActive = false;
+        lastHeight = height;
     }
 
     // generates the height based on previous height and within height ranges.

@@ -167,7 +167,7 @@ public class HighscoreTests : IDisposable {
 	}
 
 	[Fact]
-	public void WithNoServerTheDownloadPrintsItsErrorAndTheTableStays() {
+	public void WithNoServerTheDownloadPrintsItsErrorTheTableStaysAndAScoreStillRanks() {
 		Environment.SetEnvironmentVariable("HIGHSCORE_URL", "http://127.0.0.1:" + FreePort() + "/");
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
@@ -179,6 +179,8 @@ public class HighscoreTests : IDisposable {
 			Play.Until(() => output.ToString().Contains("There was an error getting the high score: "));
 			Assert.Same(scores, HighscoreManager.highScoresList);
 			Assert.Equal(new[] { new[] { "", ". Fetching...", "" } }, Rows());
+			HighscoreManager.highScoresList = null;
+			EndGameWith(1);
 		} finally {
 			Console.SetOut(console);
 		}

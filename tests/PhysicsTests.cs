@@ -62,6 +62,9 @@ public class PhysicsTests {
 		Play.Frame();
 		Assert.Equal(1, GamePlayManager.pickupHitCounter);
 		Assert.True(pickup == null);
+		GameObject particles = Play.All<ParticleSystem>().Last().gameObject;
+		Play.Frames(50);
+		Assert.True(particles == null);
 		GameObject controller = GameObject.FindGameObjectWithTag("GameController");
 		Assert.True(controller.GetComponents<AudioSource>()[2].isPlaying);
 		Assert.Equal(">1<", controller.GetComponent<GamePlayManager>().scoreText.text[^10..^7]);

@@ -81,6 +81,13 @@ public class SceneTests {
 			Assert.Contains(Play.All<PickUp>(), p => Math.Abs(p.transform.position.x - platform.position.x) < platform.localScale.x / 2 && p.transform.position.y > platform.position.y + platform.localScale.y / 2);
 		Assert.DoesNotContain(Play.All<PickUp>(), p => Math.Abs(p.transform.position.x - platforms[0].position.x) < platforms[0].localScale.x / 2);
 
+		GamePlayManager.speed = platforms[1].position.x - GamePlayManager.farLeft;
+		Play.Frame();
+		GamePlayManager.speed = 0;
+		Play.Frame();
+		Assert.True(platforms[1].gameObject == null);
+		Assert.DoesNotContain(Play.All<PickUp>(), p => p.transform.position.x < platforms[2].position.x - platforms[2].localScale.x / 2);
+
 		GamePlayManager.speed = 10;
 		Play.Frames(5);
 		Assert.True(platforms[0].gameObject == null);

@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine's player loop: the host calls Frame once a frame, which sends the
-// scripts their messages, resumes coroutines, destroys what was destroyed and loads a scene that
-// was asked for.
+// scripts their messages, resumes coroutines, destroys what was destroyed (telling its scripts
+// OnDestroy) and loads a scene that was asked for.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,6 +103,7 @@ namespace UnityEngine {
 
 		static void Remove(Object target) {
 			if (target is GameObject o) {
+				foreach (MonoBehaviour script in o.GetComponents<MonoBehaviour>()) if (script.awoken) Send(script, "OnDestroy");
 				foreach (Transform child in o.transform.children.ToList()) Remove(child.gameObject);
 				o.transform.SetParent(null);
 				objects.Remove(o);
