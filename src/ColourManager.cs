@@ -84,9 +84,7 @@ public class ColourManager{
 	public static string GetColourHex(Colour colour){
 		Color32 col = GetColour(colour);
 		// Alpha is left out, so blue (66,115,166) gives "4273A6".
-		string s = col.r.ToString("X2")+col.g.ToString("X2")+col.b.ToString("X2");
-		
-		return s;
+		return col.r.ToString("X2")+col.g.ToString("X2")+col.b.ToString("X2");
 	}
 	
 	public static Colour GetColourRandom(){

@@ -41,7 +41,7 @@ public class GamePlayManager : MonoBehaviour {
     {
         // Each platform hit adds 0.004; 0.1 plus 0.004 per hit reaches maxSpeed 5.0 after 1225
         // hits.
-        speed = 0.1f + ((float)scrollSpeed * 0.004f);
+        speed = 0.1f + scrollSpeed * 0.004f;
         if (speed > maxSpeed)
           speed = maxSpeed; 
     }

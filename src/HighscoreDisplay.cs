@@ -29,7 +29,7 @@ public class HighscoreDisplay : MonoBehaviour
 	void AddBlank()
 	{
 		// Add our prefab to the parent object
-		GameObject element = Instantiate(hsPanel) as GameObject;
+		GameObject element = Instantiate(hsPanel);
 		element.transform.SetParent(hsContent.transform);
 		element.transform.localScale = element.transform.localScale * canvas.scaleFactor;
 
@@ -100,7 +100,7 @@ public class HighscoreDisplay : MonoBehaviour
 	public void ResumeScroll()
 	{
 		doScroll = true;
-		normal = hsScrollRect.normalizedPosition.y;;
+		normal = hsScrollRect.normalizedPosition.y;
 	}
 
 	public void ResetScroll()
@@ -125,7 +125,7 @@ public class HighscoreDisplay : MonoBehaviour
 		for (int i = 0; i < highScoreList.Length; i++)
 		{
 			// Add our prefab to the parent object
-			GameObject element = Instantiate(hsPanel) as GameObject;
+			GameObject element = Instantiate(hsPanel);
 			element.transform.SetParent(hsContent.transform);
 			element.transform.localScale = element.transform.localScale * canvas.scaleFactor;
 

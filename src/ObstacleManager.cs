@@ -9,7 +9,7 @@ public class ObstacleManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		for(int i=0; i<obstacles.Count; i--, i++) {
+		for(int i=0; i<obstacles.Count;) {
 			Destroy(obstacles[i]);
 			obstacles.RemoveAt(i);
 		}

@@ -49,11 +49,11 @@ public class PickupManager : MonoBehaviour {
 	void PickUpInitBlock() {
 		sizeY = 5; //Offset (5)
 		sizeX = (int)this.gameObject.transform.localScale.x+2; //Offset (+2)
-		pickups = new GameObject[(int)sizeX,(int)sizeY];
+		pickups = new GameObject[sizeX,sizeY];
 
 		for(int xx=0; xx<sizeX; xx++) {
 			for(int yy=0; yy<sizeY; yy++) {
-				pickups[xx,yy] = Instantiate(pickup, new Vector3(999,999,999), Quaternion.identity) as GameObject;
+				pickups[xx,yy] = Instantiate(pickup, new Vector3(999,999,999), Quaternion.identity);
 				pickups[xx,yy].transform.Rotate(90, 0, 0); //animation translate hack
 			}
 		}
@@ -69,13 +69,13 @@ public class PickupManager : MonoBehaviour {
 			return;
 		}
 
-		pickups = new GameObject[(int)sizeX,(int)sizeY];
+		pickups = new GameObject[sizeX,sizeY];
 		int index = shape.Length-1; //for reverse draw (search for *)
 				
 		for(int xx=0; xx<sizeX; xx++) {
 			for(int yy=0; yy<sizeY; yy++) {
 				if(shape[index-(xx*sizeY+yy)] == '*') {
-					pickups[yy,xx] = Instantiate(pickup, new Vector3(999,999,999), Quaternion.identity) as GameObject;
+					pickups[yy,xx] = Instantiate(pickup, new Vector3(999,999,999), Quaternion.identity);
 					pickups[yy,xx].transform.Rotate(90, 0, 0); //animation translate hack
 				} else {
 					pickups[yy,xx] = null;
@@ -91,7 +91,7 @@ public class PickupManager : MonoBehaviour {
 			if(pickups!=null) {
 				baseValueY = (this.gameObject.transform.position.y + (this.gameObject.transform.localScale.y/2) + scaleBound+1); //Set Y base at top of platform + weapon size (1) //Offset (+1)
 							
-				float halfX = (float)sizeX*scaleBound/2;
+				float halfX = sizeX*scaleBound/2;
 				baseValueX = (this.gameObject.transform.position.x - halfX);
 				
 				for(int xx=0; xx<sizeX; xx++) {
@@ -120,8 +120,7 @@ public class PickupManager : MonoBehaviour {
 			
 	private float Bounce(Vector3 inPosition) {
 		float rate = Time.deltaTime*3f + inPosition.x*-0.75f;
-		float bounce = Mathf.Sin(rate)*0.18f;
-		return bounce;
+		return Mathf.Sin(rate)*0.18f;
 	}
 	
 	public int GetSize(int inWidth) {
