@@ -120,6 +120,8 @@ public class HighscoreTests : IDisposable {
 		add.inputField.text = "  ";
 		Play.Press("RightArrow");
 		Play.Press("Return");
+		// The table that opens may be a download from before the upload; the name comes with the next.
+		Play.Until(() => HighscoreManager.highScoresList.Length == 1);
 		Assert.Equal("A Nony Moose", HighscoreManager.highScoresList[0].userName);
 		Assert.Equal(GameState.State.HighScoreShow, GameState.Get());
 	}
