@@ -29,8 +29,8 @@ public class GameStateManager : MonoBehaviour
 	bool					clickHighScore;
 	bool					clickInstruction;
 	bool					clickSound;
-	bool					ClickWordpress;
-	bool 					ClickFSFX;
+	bool					clickWordPress;
+	bool 					clickFreeSFX;
 	public static bool		reloadLevel = true;
     /// <summary>
     /// Static, so the sound setting survives a scene reload; it is set back to on only when the
@@ -228,14 +228,14 @@ public class GameStateManager : MonoBehaviour
 		}
 	}
 	void UpdateFreeSFX(){
-		if(Input.GetKeyDown(KeyCode.F) || ClickFSFX){
-			ClickFSFX = false;
+		if(Input.GetKeyDown(KeyCode.F) || clickFreeSFX){
+			clickFreeSFX = false;
 			Application.OpenURL("http://www.freesfx.co.uk/");
 		}
 	}
 	void UpdateFreeWordpress(){
-		if(Input.GetKeyDown(KeyCode.W) || ClickWordpress){
-			ClickWordpress = false;
+		if(Input.GetKeyDown(KeyCode.W) || clickWordPress){
+			clickWordPress = false;
 			Application.OpenURL("https://blog.example/");
 		}
 	}
@@ -423,10 +423,10 @@ public class GameStateManager : MonoBehaviour
         }
     }
 	public void ClickFreeSFX(){
-			ClickFSFX = true;
+			clickFreeSFX = true;
 	}
 	public void ClickWordPress(){
-		ClickWordpress = true;
+		clickWordPress = true;
 	}
     public void ClickHighScoreHome()
     {

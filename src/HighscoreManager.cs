@@ -117,13 +117,13 @@ public class HighscoreManager : MonoBehaviour
 
 	HighScoreEntry[] FormatHighScores(string TextStream)
 	{	
-		var EntryInfo = TextStream.Split(new char[] {'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
-		highScoresList = new HighScoreEntry[EntryInfo.Length];
+		var entries = TextStream.Split(new char[] {'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
+		highScoresList = new HighScoreEntry[entries.Length];
 
 		//Parse Score Entires
-	    for (int i = 0; i < EntryInfo.Length; i++)
+	    for (int i = 0; i < entries.Length; i++)
 	    {
-	        string[] entryInfo = EntryInfo[i].Split(new char[] {'|'});
+	        string[] entryInfo = entries[i].Split(new char[] {'|'});
 	        
 	        if (entryInfo.Length == 2)
 	        {

@@ -59,7 +59,7 @@ public class PlatformManager : MonoBehaviour {
 
         // The list must hold at least one platform before the last element is read below.
         if (platforms.Count <= 0) {
-            initalPlatform();
+            initialPlatform();
         }
 
         // The next platform starts one unit past the right edge of the last one, leaving a fixed
@@ -92,7 +92,7 @@ public class PlatformManager : MonoBehaviour {
         }
     }
 
-    void initalPlatform() {
+    void initialPlatform() {
         // A 30-wide platform from -14 gives a centre at 1.0 and covers the player's reset x of 0.
         float width = 30.0f;
         float position = -14.0f;
